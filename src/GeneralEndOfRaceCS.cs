@@ -80,6 +80,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         } else {
             BgMusic.clip = BGMusic1;
         }
+        BgMusic.Play();
 
         // Reads 0 when never saved and must index PlayerCars.
         SelectedCar = PlayerPrefs.GetInt("SelectedCar");
@@ -173,10 +174,13 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
             }
         }
 
-        // Enables the first TotalPlayers - 1 opponents in array order. The player fills the
-        // remaining place.
-        for (int i = 0; i < TotalPlayers - 1; i++) {
-            Opponents[i].SetActive(true);
+        // Enables the first TotalPlayers - 1 opponents in array order, passing over the one
+        // knocked out last round. The player fills the remaining place.
+        for (int i = 0, n = 0; n < TotalPlayers - 1; i++) {
+            if (!lastChar.Equals(Opponents[i].name) || !IsKnockout || CurrentLevel == 1) {
+                Opponents[i].SetActive(true);
+                n++;
+            }
         }
 
 
@@ -370,11 +374,11 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         // Written after the opponents, so it overwrites any opponent placed in the same slot.
         Ranks[GetPos].transform.GetChild(1).GetComponent<Text>().text = "Player";
         if (IsKnockout) {
-            // The last row gets the knockout marker. Its object name is what the next knockout
-            // race compares with opponent names.
+            // The last row gets the knockout marker. The name shown in it is what the next
+            // knockout race compares with opponent names.
             Ranks[TotalPlayers - 1].transform.GetChild(3).gameObject.SetActive(true);
             if (GetPos < TotalPlayers) {
-                PlayerPrefs.SetString("PlayerElem", Ranks[TotalPlayers - 1].name);
+                PlayerPrefs.SetString("PlayerElem", Ranks[TotalPlayers - 1].transform.GetChild(1).GetComponent<Text>().text);
             }
         }
         RaceFinishedDetailsObj.SetActive(true);
