@@ -109,7 +109,7 @@ Input.SetAxis("Horizontal", 1); Host.Run(2);
 Console.WriteLine($"Horizontal 1 for 2 s: heading {boat.transform.eulerAngles.y:F0} degrees");
 boat.transform.position += new Vector3(0, 30, 0);
 var before = hull().velocity; Host.Run(0.5f);
-Console.WriteLine($"lifted out: velocity {before} -> {hull().velocity}, falling only");
+Console.WriteLine($"lifted out: velocity {before} -> {hull().velocity}: no lift, thrust or turn, it falls");
 
 string Scene() { return SceneManager.GetActiveScene().name; }
 
