@@ -96,20 +96,20 @@ Console.WriteLine("== Harbour");
 Input.SetAxis("Mouse X", 0); Input.SetAxis("Mouse Y", 0);
 Host.LoadScene("Harbour");
 var boat = Scenes.Boat;
-var hull = boat.GetComponent<Rigidbody>;
 for (int i = 0; i < 4; i++) {
 	Host.Run(i == 0 ? 0.5f : 10);
 	Console.WriteLine($"boat at y {boat.transform.position.y:F2}, crate at y {Scenes.Crate.transform.position.y:F2}");
 }
 Input.SetAxis("Vertical", 1); Host.Run(10);
+var hull = boat.GetComponent<Rigidbody>();
 var sound = boat.GetComponent<AudioSource>();
-Console.WriteLine($"Vertical 1 for 10 s: speed {Vector3.Dot(hull().velocity, boat.transform.forward):F1} m/s, "
+Console.WriteLine($"Vertical 1 for 10 s: speed {Vector3.Dot(hull.velocity, boat.transform.forward):F1} m/s, "
 	+ $"spume {boat.engineSpume.GetComponent<ParticleEmitter>().particleCount:F0}, volume {sound.volume:F2}, pitch {sound.pitch:F2}");
 Input.SetAxis("Horizontal", 1); Host.Run(2);
 Console.WriteLine($"Horizontal 1 for 2 s: heading {boat.transform.eulerAngles.y:F0} degrees");
 boat.transform.position += new Vector3(0, 30, 0);
-var before = hull().velocity; Host.Run(0.5f);
-Console.WriteLine($"lifted out: velocity {before} -> {hull().velocity}: no lift, thrust or turn, it falls");
+var before = hull.velocity; Host.Run(0.5f);
+Console.WriteLine($"lifted out: velocity {before} -> {hull.velocity}: no lift, thrust or turn, it falls");
 
 string Scene() { return SceneManager.GetActiveScene().name; }
 
