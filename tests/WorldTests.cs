@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Advertisements;
 using Xunit;
 
 public class WorldTests : EngineTest {
@@ -61,7 +60,6 @@ public class WorldTests : EngineTest {
 
 	[Fact]
 	public void PickupsHealTheCarSlowTimeAndStopDamageForAWhileAndDamageShowsSmokeAndFire() {
-		Advertisement.Initialize("YOUR_GAME_ID", false);
 		Open("Highway");
 		var car = Scenes.Race.PlayerCars[0];
 		var controller = car.GetComponent<RCCCarControllerV2>();
