@@ -7,7 +7,7 @@ public static class Scenes {
 	public static CarSelectionManager Garage;
 	public static GeneralEndOfRaceCS Race;
 	public static Slider Health;
-	public static GameObject Wall, HealthItem, JumpPad, Jump2Pad;
+	public static GameObject Wall, HealthItem, HealthItem2, JumpPad, Jump2Pad;
 	public static GameOver Over;
 	public static GenRoads Road;
 	public static RoatateCamera MouseLook;
@@ -142,6 +142,7 @@ public static class Scenes {
 			Race.Opponents[i] = Car("Opponent" + (i + 1), new Vector3(3 * (i + 1), 0, -2 * i), "Untagged");
 		}
 		HealthItem = Pickup("HealthItem", "Health", 100);
+		HealthItem2 = Pickup("HealthItem2", "Health", 150);
 		JumpPad = Pickup("JumpPad", "Jump", 200);
 		Jump2Pad = Pickup("Jump2Pad", "Jump2", 300);
 		Wall = Make("Barrier");
@@ -171,7 +172,7 @@ public static class Scenes {
 		Music();
 		Road = Make("Road").AddComponent<GenRoads>();
 		Road.RoadPieces = new[] { Make("RoadPiece1"), Make("RoadPiece2") };
-		Road.RoadPieces[1].transform.position = new Vector3(0, 0, 50);
+		Road.RoadPieces[1].transform.position = new Vector3(0, 0, 100);
 		MouseLook = Add<Camera>("Main Camera").gameObject.AddComponent<RoatateCamera>();
 		MouseLook.tag = "MainCamera";
 	}

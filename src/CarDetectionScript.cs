@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,7 +8,7 @@ public class CarDetectionScript : MonoBehaviour {
 	public Slider  HealthBar;
 	private RCCCarControllerV2 CarController;
 	private bool IsInJumpState;
-	private GameObject Item ;
+	private Queue<GameObject> Items = new Queue<GameObject> ();
 		
 
 	// Use this for initialization
@@ -64,15 +65,16 @@ public class CarDetectionScript : MonoBehaviour {
 
 		if(other.gameObject.tag == "Health"){
 			HealthBar.value += 100;
-			Item = other.gameObject;
-			Item.SetActive (false);
+			Items.Enqueue (other.gameObject);
+			other.gameObject.SetActive (false);
 			Invoke ("RecreateItem", 4f);
 		
 		}
 
 	}
 	void RecreateItem(){
-		Item.SetActive (true);
+		// Each call brings back the pickup taken earliest, the one it was invoked for.
+		Items.Dequeue ().SetActive (true);
 	}
 		
 	void DisableCam()

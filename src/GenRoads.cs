@@ -13,11 +13,11 @@ public class GenRoads : MonoBehaviour
 			Vector3 pos = thePiece.transform.position;
 			pos.z -= RoadSpeed * Time.deltaTime;
 
-			// Two pieces of length 100 leapfrog each other: one that passes z = -50 jumps forward
-			// 100, e.g. -50.1 becomes 49.9, so the road looks endless.
+			// Pieces of length 100 leapfrog each other: one that passes z = -50 jumps forward
+			// 100 per piece, e.g. -50.1 becomes 149.9 with two, so the road looks endless.
 			if(pos.z < -50)
 			{
-				pos.z += RoadLength;
+				pos.z += RoadLength * RoadPieces.Length;
 			}
 
 			thePiece.transform.position = pos;

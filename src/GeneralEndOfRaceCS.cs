@@ -268,6 +268,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
     public void SaveMeYes() {
         BtnSound.Play();
+        CancelInvoke("StopGame");
         Time.timeScale = 1f;
         AudioListener.pause = false;
         FreeCash();
@@ -400,6 +401,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
     public void Continue() {
         BtnSound.Play();
+        CancelInvoke("StopGame");
         Time.timeScale = 1f;
         AudioListener.pause = false;
         PausedDialog.SetActive(false);
@@ -437,7 +439,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
     public void Paused() {
         BtnSound.Play();
-        // Audio pauses now and time stops half a second later. Continue undoes both.
+        // Audio pauses now and time stops half a second later. Continue undoes both, even before then.
         Invoke("StopGame", 0.5f);
         AudioListener.pause = true;
         PausedDialog.SetActive(true);

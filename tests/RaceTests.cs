@@ -107,6 +107,12 @@ public class RaceTests : EngineTest {
 
 		Scenes.Health.value = 0;
 		Host.Frame();
+		Race.SaveMeYes();
+		Host.Run(0.6f);
+		Assert.Equal((false, 1f), (Race.SaveUI.activeSelf, Time.timeScale));
+
+		Scenes.Health.value = 0;
+		Host.Frame();
 		Assert.True(Race.SaveUI.activeSelf);
 		Advertisement.nextResult = ShowResult.Failed;
 		Race.SaveMeYes();
@@ -124,6 +130,12 @@ public class RaceTests : EngineTest {
 		Assert.Equal((true, true, 0f), (Race.PausedDialog.activeSelf, AudioListener.pause, Time.timeScale));
 		Race.Continue();
 		Assert.Equal((false, false, 1f), (Race.PausedDialog.activeSelf, AudioListener.pause, Time.timeScale));
+
+		Race.Paused();
+		Host.Run(0.2f);
+		Race.Continue();
+		Host.Run(0.6f);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	static string Row(int i) { return Race.Ranks[i].transform.GetChild(1).GetComponent<Text>().text; }

@@ -75,10 +75,16 @@ public class WorldTests : EngineTest {
 		Host.Frame();
 		Assert.Equal((150f, false), (Scenes.Health.value, Scenes.HealthItem.activeSelf));
 		car.transform.position = new Vector3();
-		Host.Run(3.9f);
+		Host.Run(2);
+		car.transform.position = Scenes.HealthItem2.transform.position;
+		Host.Frame();
+		car.transform.position = new Vector3();
+		Host.Run(1.9f);
 		Assert.False(Scenes.HealthItem.activeSelf);
 		Host.Run(0.2f);
-		Assert.True(Scenes.HealthItem.activeSelf);
+		Assert.Equal((250f, true, false), (Scenes.Health.value, Scenes.HealthItem.activeSelf, Scenes.HealthItem2.activeSelf));
+		Host.Run(2);
+		Assert.True(Scenes.HealthItem2.activeSelf);
 
 		car.transform.position = Scenes.JumpPad.transform.position;
 		Host.Frame();
@@ -109,7 +115,7 @@ public class WorldTests : EngineTest {
 	public void RoadPiecesScrollAndLeapfrog() {
 		Open("MainMenu");
 		Host.Run(10.08f);
-		Assert.Equal((49.5f, -0.5f), (Scenes.Road.RoadPieces[0].transform.position.z, Scenes.Road.RoadPieces[1].transform.position.z), new Near());
+		Assert.Equal((149.5f, 49.5f), (Scenes.Road.RoadPieces[0].transform.position.z, Scenes.Road.RoadPieces[1].transform.position.z), new Near());
 	}
 
 	[Fact]
