@@ -3,12 +3,12 @@ using UnityEngine.SceneManagement;
 
 public class GameOver : MonoBehaviour {
 
-    private AudioSource ButonSOund;
+    private AudioSource BtnSound;
 
 	// Use this for initialization
 	void Start () {
 
-        ButonSOund = GameObject.FindGameObjectWithTag("Music").transform.GetChild(0).GetComponent<AudioSource>();
+        BtnSound = GameObject.FindGameObjectWithTag("Music").transform.GetChild(0).GetComponent<AudioSource>();
         // Clears pause state left by the race scene so this screen's button sound plays.
         Time.timeScale = 1f;
         AudioListener.pause = false;
@@ -16,7 +16,7 @@ public class GameOver : MonoBehaviour {
     }
 	
 	public void Home () {
-        ButonSOund.Play();
+        BtnSound.Play();
         PlayerPrefs.SetString("Level", "MainMenu");
         SceneManager.LoadScene("Loading");
 

@@ -33,7 +33,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
     public bool IsSprint;
     public bool IsKnockout;
-    private int GetPos;
+    private int PlayerPos;
     private int KnockedOutCar;
     public int CurrentLevel;
 
@@ -53,7 +53,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
     public GameObject SaveUI;
     bool SaveMe;
-    bool ISRaceENd;
+    bool IsRaceEnd;
 
     public GameObject PausedDialog;
 
@@ -88,12 +88,12 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
         // A missing RaceType reads as 0, so knockout is the default. Other values keep the
         // inspector flags.
-        int GetRaceType = PlayerPrefs.GetInt("RaceType");
-        if (GetRaceType == 0) {
+        int raceType = PlayerPrefs.GetInt("RaceType");
+        if (raceType == 0) {
             IsSprint = false;
             IsKnockout = true;
         }
-        if (GetRaceType == 1) {
+        if (raceType == 1) {
             IsKnockout = false;
             IsSprint = true;
         }
@@ -129,7 +129,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
         // Name saved at the end of the previous knockout race. A matching opponent is disabled
         // below.
-        string lastChar = PlayerPrefs.GetString("PlayerElem");
+        string knockedOutName = PlayerPrefs.GetString("PlayerElem");
 
         CurrentLevel = PlayerPrefs.GetInt("CurrentLevel");
 
@@ -154,7 +154,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
             TotalPlayers = 6;
         } else {
             for (int i = 0; i < Opponents.Length; i++) {
-                if (lastChar.Equals(Opponents[i].name)) {
+                if (knockedOutName.Equals(Opponents[i].name)) {
                     Opponents[i].SetActive(false);
                 }
             }
@@ -177,7 +177,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         // Enables the first TotalPlayers - 1 opponents in array order, passing over the one
         // knocked out last round. The player fills the remaining place.
         for (int i = 0, n = 0; n < TotalPlayers - 1; i++) {
-            if (!lastChar.Equals(Opponents[i].name) || !IsKnockout || CurrentLevel == 1) {
+            if (!knockedOutName.Equals(Opponents[i].name) || !IsKnockout || CurrentLevel == 1) {
                 Opponents[i].SetActive(true);
                 n++;
             }
@@ -297,7 +297,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         Player.ResetNew();
     }
     void Update() {
-        if (ISRaceENd) {
+        if (IsRaceEnd) {
             return;
         }
         // SaveMe limits this to once per wreck. Audio pauses at once and time stops half a second
@@ -335,14 +335,14 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
 
 
         // PlayerPos is 0-based: 0 with six cars shows "1/6".
-        GetPos = PlayerPrefs.GetInt("PlayerPos");
+        PlayerPos = PlayerPrefs.GetInt("PlayerPos");
 
-        PositionText.text = (GetPos + 1) + "/" + TotalPlayers;
+        PositionText.text = (PlayerPos + 1) + "/" + TotalPlayers;
     }
 
     void RaceFinished(int positionFinished) {
         // No next round after a sprint or when the player finished last, e.g. 5th of 5.
-        if (IsSprint || GetPos+1==TotalPlayers) {
+        if (IsSprint || PlayerPos+1==TotalPlayers) {
             NextButton.SetActive(false);
         }
         positionFinished--;
@@ -360,7 +360,7 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         Debug.Log("PosOP3 : " + Op3);
         Debug.Log("PosOP4 : " + Op4);
         Debug.Log("PosOP5 : " + Op5);
-        Debug.Log("PosPL : " + GetPos);
+        Debug.Log("PosPL : " + PlayerPos);
 
         Ranks[Op1].transform.GetChild(1).GetComponent<Text>().text = Opponents[0].name;
         Ranks[Op2].transform.GetChild(1).GetComponent<Text>().text = Opponents[1].name;
@@ -373,18 +373,18 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         }
 
         // Written after the opponents, so it overwrites any opponent placed in the same slot.
-        Ranks[GetPos].transform.GetChild(1).GetComponent<Text>().text = "Player";
+        Ranks[PlayerPos].transform.GetChild(1).GetComponent<Text>().text = "Player";
         if (IsKnockout) {
             // The last row gets the knockout marker. The name shown in it is what the next
             // knockout race compares with opponent names.
             Ranks[TotalPlayers - 1].transform.GetChild(3).gameObject.SetActive(true);
-            if (GetPos < TotalPlayers) {
+            if (PlayerPos < TotalPlayers) {
                 PlayerPrefs.SetString("PlayerElem", Ranks[TotalPlayers - 1].transform.GetChild(1).GetComponent<Text>().text);
             }
         }
         RaceFinishedDetailsObj.SetActive(true);
         // Stops Update, freezing the HUD and the wreck check.
-        ISRaceENd = true;
+        IsRaceEnd = true;
     }
 
     public void TiliControls() {
@@ -430,9 +430,9 @@ public class GeneralEndOfRaceCS : MonoBehaviour {
         AdmobAd.Instance().LoadInterstitialAd(false);
         Time.timeScale = 1f;
         AudioListener.pause = false;
-        int get = PlayerPrefs.GetInt("CurrentLevel");
+        int level = PlayerPrefs.GetInt("CurrentLevel");
         // Reloads the same scene one level higher, so the next knockout round has one car fewer.
-        PlayerPrefs.SetInt("CurrentLevel", get + 1);
+        PlayerPrefs.SetInt("CurrentLevel", level + 1);
         PlayerPrefs.SetString("Level", SceneManager.GetActiveScene().name);
         SceneManager.LoadScene("Loading");
     }
