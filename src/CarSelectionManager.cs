@@ -477,9 +477,8 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car2") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
 			// Can't go negative, because the branch only runs when UserCash is at least the price.
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -493,8 +492,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car3") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -509,8 +507,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car4") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -525,8 +522,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car5") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -541,8 +537,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car6") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -557,8 +552,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car7") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -573,8 +567,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car8") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -589,8 +582,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car9") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -605,8 +597,7 @@ public class CarSelectionManager : MonoBehaviour {
 	if (objects [activeObjectIdx].name == "Car10") {
 		if (UserCash >= currentPrice) {
 			int currentCash = PlayerPrefs.GetInt ("UserCoins");
-			int deductedCash = currentPrice;
-			int totalCash = currentCash - deductedCash;
+			int totalCash = currentCash - currentPrice;
 			PlayerPrefs.SetInt ("UserCoins", totalCash);
 			SelectBtn.SetActive (true);
 			UnlockButton.SetActive (false);
@@ -685,8 +676,8 @@ public class CarSelectionManager : MonoBehaviour {
 		{
 		case ShowResult.Finished:
 			Debug.Log ("The ad was successfully shown.");
-			int currentCash1 = PlayerPrefs.GetInt ("UserCoins");
-			PlayerPrefs.SetInt ("UserCoins", 50 + currentCash1);
+			int currentCash = PlayerPrefs.GetInt ("UserCoins");
+			PlayerPrefs.SetInt ("UserCoins", 50 + currentCash);
 			break;
 		case ShowResult.Skipped:
 			Debug.Log ("The ad was skipped before reaching the end.");
