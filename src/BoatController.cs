@@ -62,9 +62,8 @@ public class BoatController : MonoBehaviour {   // Controls for the boat
 		// surface gives 0.5 and 1.5 below gives 1.
 		float submergedRatio = Mathf.Clamp01((-dy + .5f*size.y)/size.y);
 						
-		Vector3 floatPoint = new Vector3();
 		// make point read where the water should be, given its current position and the waves
-		floatPoint = transform.TransformPoint(-new Vector3(transform.right.y*size.x*.5f, 0, transform.forward.y*size.z*.5f));
+		Vector3 floatPoint = transform.TransformPoint(-new Vector3(transform.right.y*size.x*.5f, 0, transform.forward.y*size.z*.5f));
 		// waveFreq1 defaults to 0 and Sin(0) is 0, so the first wave term adds nothing until that
 		// frequency changes.
 		floatPoint.x += waterSurface.waveXMotion1*Mathf.Sin(waterSurface.waveFreq1*Time.time) + waterSurface.waveXMotion2*Mathf.Sin(waterSurface.waveFreq2*Time.time) + waterSurface.waveXMotion3*Mathf.Sin(waterSurface.waveFreq3*Time.time);
@@ -101,13 +100,13 @@ public class BoatController : MonoBehaviour {   // Controls for the boat
 		Vector3 localDrag = - Vector3.Scale(localVel, drag);
 		// Depth of the lowest hull point below the centre, from tilt. A level boat gives 0 + 1.5 =
 		// 1.5.
-		float zOffset = Mathf.Abs(transform.forward.y)*size.z*.5f + Mathf.Abs(transform.up.y)*size.y*.5f;   // y coordinate of drag point (on surface)
-		Vector3 yOffset = new Vector3(transform.position.x, water-zOffset, transform.position.z);    // x and z are same as cog
+		float dragDepth = Mathf.Abs(transform.forward.y)*size.z*.5f + Mathf.Abs(transform.up.y)*size.y*.5f;   // depth of the drag point below the water line
+		Vector3 dragPoint = new Vector3(transform.position.x, water-dragDepth, transform.position.z);    // x and z are same as cog
 		// Multiplying by speed makes this drag quadratic. Submersion scales it from 1 up to
 		// waterDragFactor, e.g. 4.5 at half submerged with factor 8.
 		GetComponent<Rigidbody>().AddForceAtPosition(transform.TransformDirection(localDrag) * 
 		                                                           GetComponent<Rigidbody>().velocity.magnitude * 
-		                                                           (1 + submergedRatio * (waterSurface.waterDragFactor-1)), yOffset);        
+		                                                           (1 + submergedRatio * (waterSurface.waterDragFactor-1)), dragPoint);        
 		GetComponent<Rigidbody>().AddForce(transform.TransformDirection(localDrag) * 500);
 		
 		// Rudder
