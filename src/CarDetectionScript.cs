@@ -50,7 +50,7 @@ public class CarDetectionScript : MonoBehaviour {
 			Time.timeScale = 0.5f;
 			// Invoke runs on scaled time, so at half speed this 1.8 s delay lasts 3.6 real
 			// seconds.
-			Invoke ("DisableCam", 1.8f);
+			Invoke ("EndSlowMotion", 1.8f);
 		}
 
 		if(other.gameObject.tag == "Dodge"){
@@ -77,7 +77,7 @@ public class CarDetectionScript : MonoBehaviour {
 		Items.Dequeue ().SetActive (true);
 	}
 		
-	void DisableCam()
+	void EndSlowMotion()
 	{
 		Time.timeScale = 1;
 	}
